@@ -1,5 +1,13 @@
 using UnityEngine;
 
+public class subtitle_item
+{
+}
+
+public class visible_list
+{
+}
+
 public class subtitle_stream
 {
 	subtitle_item[] m_items;	

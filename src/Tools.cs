@@ -71,7 +71,7 @@ public class Tools {
 	/// below 5 characters. "..." is appended after measuring, so the final text can be wider than
 	/// width.
 	/// </summary>
-	public static void SetMeshText(TextMesh mesh, string text, float width)
+	public static void SetMeshText(TextMesh mesh, string text, float width = 1)
 	{
 		string s = text;
 		int len = s.Length;

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using Start;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A start of the app in the start program's scene, on a data folder of its own.
+/// </summary>
+public class App
+{
+	public readonly string Folder;
+	readonly Commands m_commands = new Commands();
+
+	public App(string folder = null)
+	{
+		Folder = folder ?? Directory.CreateTempSubdirectory("vr").FullName;
+		Scene.Build(Folder);
+		m_commands.Frames(1);
+	}
+
+	public void Run(params string[] lines)
+	{
+		foreach (string line in lines)
+			m_commands.Execute(line);
+	}
+
+	public static GameObject Find(string name)
+	{
+		return GameObject.Find(name);
+	}
+
+	public static string Text(string name)
+	{
+		return GameObject.Find(name).GetComponent<TextMesh>().text;
+	}
+}
