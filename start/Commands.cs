@@ -30,11 +30,17 @@ namespace Start
 			switch (words[0])
 			{
 				case "look":
+					// A name may hold spaces; three numbers at the end are the point.
 					string[] parts = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					int name_end = parts.Length;
+					float x, y, z;
 					Vector3? point = null;
-					if (parts.Length >= 5)
-						point = new Vector3(Number(parts[2]), Number(parts[3]), Number(parts[4]));
-					Physics.Look(parts.Length > 1 ? parts[1] : null, point);
+					if (parts.Length >= 5 && IsNumber(parts[parts.Length - 3], out x) && IsNumber(parts[parts.Length - 2], out y) && IsNumber(parts[parts.Length - 1], out z))
+					{
+						point = new Vector3(x, y, z);
+						name_end -= 3;
+					}
+					Physics.Look(name_end > 1 ? string.Join(" ", parts, 1, name_end - 1) : null, point);
 					Frames(1);
 					break;
 				case "turn":
@@ -87,6 +93,11 @@ namespace Start
 		static float Number(string text)
 		{
 			return float.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		static bool IsNumber(string text, out float value)
+		{
+			return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 		}
 
 		public void Frames(int count)

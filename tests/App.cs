@@ -27,6 +27,30 @@ public class App
 			m_commands.Execute(line);
 	}
 
+	/// <summary>
+	/// A copy of the Android stand-in's sample data folder.
+	/// </summary>
+	public static string Sample()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "VrMediaCentre.slnx")))
+			root = Path.GetDirectoryName(root);
+		string folder = Directory.CreateTempSubdirectory("vr").FullName;
+		string sample = Path.Combine(root, "stubs", "AndroidApp", "sample");
+		foreach (string file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
+		{
+			string target = Path.Combine(folder, Path.GetRelativePath(sample, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(target));
+			File.Copy(file, target);
+		}
+		return folder;
+	}
+
+	public static VrItem Item(string id)
+	{
+		return Tools.GetHomeScript().FindVrItem(id);
+	}
+
 	public static GameObject Find(string name)
 	{
 		return GameObject.Find(name);

@@ -54,7 +54,7 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return string.Format("({0:0.###}, {1:0.###}, {2:0.###})", x, y, z);
+			return string.Format("({0:0.###}, {1:0.###}, {2:0.###})", x + 0f, y + 0f, z + 0f);
 		}
 	}
 
@@ -140,7 +140,7 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return string.Format("({0:0.####}, {1:0.####}, {2:0.####}, {3:0.####})", x, y, z, w);
+			return string.Format("({0:0.####}, {1:0.####}, {2:0.####}, {3:0.####})", x + 0f, y + 0f, z + 0f, w + 0f);
 		}
 	}
 
