@@ -2510,8 +2510,8 @@ public class Home : MonoBehaviour
 			}
 		}
 
-		// When a network picture is being opened, this completion also finishes the open.
-		if (m_is_openning_picture)
+		// When a network picture is being opened, its own load (no object) finishes the open.
+		if (m_is_openning_picture && theObject == null)
 		{
 			OnOpenSucceeded();
 		}

@@ -82,17 +82,19 @@ public class AndroidTests
 	}
 
 	[Theory]
-	[InlineData("g101", "MessageFront", "已下载但未安装")]
-	[InlineData("vi102", "MessageFront", "GearVR")]
-	[InlineData("gi8002", "MessageFront", "正在下载中")]
-	[InlineData("p301", "PlaneTop", "forest.png")]
-	[InlineData("v200", "PlaneLeft", "ocean.mp4")]
-	public void APlayRequestUsesLocalContentByItsState(string id, string shown, string expected)
+	[InlineData("2;g101", "MessageFront", "已下载但未安装")]
+	[InlineData("2;vi102", "MessageFront", "GearVR")]
+	[InlineData("2;gi8002", "MessageFront", "正在下载中")]
+	[InlineData("2;p301", "PlaneTop", "forest.png")]
+	[InlineData("2;v200", "PlaneLeft", "ocean.mp4")]
+	[InlineData("3;mi9002", "SpherePanoramaLeft", "mi9002-play.mp4")]
+	[InlineData("3;p6002", "SpherePanorama", "p6002-play.png")]
+	public void APlayRequestLeftByTheAndroidSideIsCarriedOutOnStart(string request, string shown, string expected)
 	{
 		string folder = App.Sample();
-		File.WriteAllText(Path.Combine(folder, "remote_prefs.json"), "{\"play\":\"2;" + id + "\"}");
+		File.WriteAllText(Path.Combine(folder, "remote_prefs.json"), "{\"play\":\"" + request + "\"}");
 		App app = new App(folder);
-		app.Run("wait 2");
+		app.WaitFor(() => App.Find(shown) != null);
 		GameObject obj = App.Find(shown);
 		TextMesh text = obj.GetComponent<TextMesh>();
 		Assert.Contains(expected, text != null ? text.text : obj.GetComponent<Renderer>().material.mainTexture.name);

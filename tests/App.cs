@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -7,10 +10,18 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// A start of the app in the start program's scene, on a data folder of its own.
+/// A start of the app in the start program's scene, on a data folder of its own. The replacement
+/// content and statistics server runs for all of them, reached through the proxy setting.
 /// </summary>
 public class App
 {
+	public static readonly string StatsLog = Path.Combine(Directory.CreateTempSubdirectory("vr").FullName, "stats.log");
+
+	static App()
+	{
+		HttpClient.DefaultProxy = new WebProxy(ContentServer.Start("http://127.0.0.1:0", StatsLog).Urls.First());
+	}
+
 	public readonly string Folder;
 	readonly Commands m_commands = new Commands();
 
@@ -44,6 +55,21 @@ public class App
 			File.Copy(file, target);
 		}
 		return folder;
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds, at most count.
+	/// </summary>
+	public void WaitFor(Func<bool> condition, int count = 120)
+	{
+		for (int i = 0; i < count && !condition(); i++)
+			m_commands.Frames(1);
+	}
+
+	public static string Texture(string name)
+	{
+		Texture texture = GameObject.Find(name).GetComponent<Renderer>().material.mainTexture;
+		return texture == null ? null : texture.name;
 	}
 
 	public static VrItem Item(string id)

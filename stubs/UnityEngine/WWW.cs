@@ -19,7 +19,7 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			m_url = url;
-			Task.Run(() => Load());
+			Task.Run(Load);
 		}
 
 		public string url { get { return m_url; } }
@@ -28,7 +28,7 @@ namespace UnityEngine
 		public byte[] bytes { get { return m_bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
 
-		void Load()
+		async Task Load()
 		{
 			try
 			{
@@ -40,12 +40,12 @@ namespace UnityEngine
 				{
 					if (s_client == null)
 						s_client = new HttpClient() { Timeout = TimeSpan.FromSeconds(20) };
-					m_bytes = s_client.GetByteArrayAsync(m_url).Result;
+					m_bytes = await s_client.GetByteArrayAsync(m_url);
 				}
 			}
 			catch (Exception e)
 			{
-				error = (e.InnerException ?? e).Message;
+				error = e.Message;
 			}
 			m_done = true;
 		}
