@@ -55,8 +55,8 @@ public class Tools {
 	public static string GetSystemTime()
 	{
 		DateTime time = DateTime.Now;
-		// Parts are not zero-padded, so 9:05 comes out as "9:5".
-		string s = string.Format("{0}:{1}", time.Hour, time.Minute);
+		// The minutes are padded to two digits, so 9:05 comes out as "9:05".
+		string s = string.Format("{0}:{1:00}", time.Hour, time.Minute);
 		return s;
 	}
 	

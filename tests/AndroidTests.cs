@@ -89,6 +89,7 @@ public class AndroidTests
 	[InlineData("2;v200", "PlaneLeft", "ocean.mp4")]
 	[InlineData("3;mi9002", "SpherePanoramaLeft", "mi9002-play.mp4")]
 	[InlineData("3;p6002", "SpherePanorama", "p6002-play.png")]
+	[InlineData("1;http://content-new.example/files/mi9101-play.mp4;2", "PlaneNormal", "mi9101-play.mp4")]
 	public void APlayRequestLeftByTheAndroidSideIsCarriedOutOnStart(string request, string shown, string expected)
 	{
 		string folder = App.Sample();

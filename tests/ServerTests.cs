@@ -56,6 +56,8 @@ public class ServerTests
 		app.Run("look " + id);
 		for (int i = 0; i < taps; i++)
 			app.Run("tap");
+		// Gazing at the card to come, not at the tile, which would tap itself again.
+		app.Run("look Introduction");
 		app.WaitFor(() => App.Find("IntroductionText") != null);
 		Assert.Contains(introduction, App.Text("IntroductionText"));
 		Assert.True(App.Item(id).get_selected());
