@@ -42,7 +42,9 @@ public class AndroidTests
 		app.Run("look PlaneShare", "tap", "look Movies", "tap", "tap");
 		Assert.NotNull(App.Item("holiday.mp4"));
 		Assert.Equal("局域网>smb://HOMEPC/Movies", App.Text("ShareText"));
-		app.Run("look", "back");
+		app.Run("look holiday.mp4", "tap", "tap", "wait 2");
+		Assert.Equal("http://localhost:8089/smb/HOMEPC/Movies/holiday.mp4", App.Texture("PlaneNormal"));
+		app.Run("look", "back", "back");
 		Assert.NotNull(App.Item("notes.txt"));
 		Assert.Equal("局域网>smb://HOMEPC", App.Text("ShareText"));
 		app.Run("back");
@@ -56,6 +58,9 @@ public class AndroidTests
 		app.Run("look PlaneShare", "tap");
 		Assert.Equal(Home.VIEW_TYPE.VtMain, Home.m_view_type);
 		Assert.Contains("局域网电脑", App.Text("MessageFront"));
+		app.Run("back");
+		Assert.Null(App.Find("MessageFront"));
+		Assert.False(PlayerLoop.hasQuit);
 	}
 
 	[Fact]
@@ -138,5 +143,20 @@ public class AndroidTests
 		Assert.NotNull(Tools.GetHomeScript().FindCurrentList().find_item("v200"));
 		app.Run("send CardboardHead OnTouchDown");
 		Assert.NotNull(Tools.GetHomeScript().FindCurrentList().find_item("g100"));
+	}
+
+	[Fact]
+	public void AlbumItemsScrollWithTheArrowsAndDrags()
+	{
+		App app = new App(App.Sample());
+		app.Run("look PlaneAlbum", "tap", "look Garden (30)", "tap");
+		string first = Path.Combine(app.Folder, "media", "Garden", "flower01.png");
+		float z = App.Item(first).get_z();
+		app.Run("look AlbumMoveDown", "wait 4");
+		Assert.Equal(z - 1.0f, App.Item(first).get_z(), 2);
+		app.Run("look AlbumMoveUp");
+		Assert.Equal(z - 0.8f, App.Item(first).get_z(), 2);
+		app.Run("look", "drag 0 1.5");
+		Assert.Equal(z - 1.3f, App.Item(first).get_z(), 2);
 	}
 }

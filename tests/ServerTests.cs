@@ -110,4 +110,21 @@ public class ServerTests
 		Assert.True(fore.localScale.x > 0.4f);
 		Assert.True(fore.GetComponent<Renderer>().material.color.a > 0);
 	}
+
+	[Fact]
+	public void StoreRowsLightUpScrollAndSwitch()
+	{
+		App app = Store();
+		app.Run("look gi8001");
+		Assert.Equal(0.8f, App.Find("game_dorrivik_plane").GetComponent<Renderer>().material.color.r, 2);
+		float x = App.Item("gi8001").get_x();
+		app.Run("look PlaneMoveRight", "wait 4");
+		Assert.Equal(x + 1.0f, App.Item("gi8001").get_x(), 2);
+		app.Run("look gi8003", "drag 1.5 0");
+		Assert.Equal(x + 2.5f, App.Item("gi8001").get_x(), 2);
+		app.Run("send CardboardHead OnTouchUp");
+		Assert.NotNull(Tools.GetHomeScript().FindCurrentList().find_item("v5001"));
+		app.Run("look mi9001", "tap");
+		Assert.NotNull(Tools.GetHomeScript().FindCurrentList().find_item("mi9001"));
+	}
 }

@@ -17,7 +17,10 @@ public class StartTests
 	public void GazeRestingFiftyFramesTapsByItself()
 	{
 		App app = new App();
-		app.Run("look PlaneNetwork", "wait 45");
+		app.Run("look PlaneNetwork", "wait 20");
+		Assert.Equal("Pointers/2", App.Texture("PlanePointer"));
+		app.Run("wait 25");
+		Assert.Equal("Pointers/7", App.Texture("PlanePointer"));
 		Assert.Equal(Home.VIEW_TYPE.VtMain, Home.m_view_type);
 		app.Run("wait 10");
 		Assert.Equal(Home.VIEW_TYPE.VtNetwork, Home.m_view_type);
@@ -33,6 +36,8 @@ public class StartTests
 		Quaternion expected = Quaternion.Inverse(Quaternion.Euler(10, 30, 0));
 		Quaternion head = App.Find("Head").transform.rotation;
 		Assert.Equal(expected.ToString(), head.ToString());
-		Assert.Equal("RotateUnlock", App.Find("PlaneRotateLock").GetComponent<Renderer>().material.mainTexture.name);
+		Assert.Equal("RotateUnlock", App.Texture("PlaneRotateLock"));
+		app.Run("look PlaneRotateReset", "tap");
+		Assert.Equal(Quaternion.identity.ToString(), App.Find("Head").transform.rotation.ToString());
 	}
 }
