@@ -159,4 +159,19 @@ public class AndroidTests
 		app.Run("look", "drag 0 1.5");
 		Assert.Equal(z - 1.3f, App.Item(first).get_z(), 2);
 	}
+
+	[Fact]
+	public void LeavingTheAppWhileAPictureIsOpenSavesAndExits()
+	{
+		App app = new App(App.Sample());
+		app.Run("look PlaneLocal", "tap", "look p300", "tap", "tap", "tap", "tap", "tap", "tap");
+		Assert.NotNull(App.Find("PlaneNormal"));
+		app.Run("pause");
+		Assert.True(PlayerLoop.hasQuit);
+
+		new App(app.Folder);
+		Assert.Equal(Home.VIEW_TYPE.VtLocal, Home.m_view_type);
+		Assert.NotNull(Tools.GetHomeScript().FindCurrentList().find_item("p300"));
+		Assert.Null(App.Find("PlaneNormal"));
+	}
 }

@@ -10,8 +10,9 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// One frame: Start() once before a behaviour's first Update(), Update(), FixedUpdate(), then
-	/// the coroutines resumed, then the queued messages delivered. Only behaviours of objects active
-	/// in the hierarchy are called; an exception in a callback is printed and the loop goes on.
+	/// the coroutines resumed, then the messages queued before the frame delivered. Only behaviours
+	/// of objects active in the hierarchy are called; an exception in a callback is printed and the
+	/// loop goes on.
 	/// </summary>
 	public static class PlayerLoop
 	{
@@ -50,6 +51,12 @@ namespace UnityEngine
 			if (hasQuit)
 				return;
 			++frameCount;
+			string[][] messages;
+			lock (s_messages)
+			{
+				messages = s_messages.ToArray();
+				s_messages.Clear();
+			}
 			MonoBehaviour[] behaviours = Running();
 			foreach (MonoBehaviour behaviour in behaviours)
 			{
@@ -76,12 +83,6 @@ namespace UnityEngine
 					Resume(pair.Key, pair.Value);
 			}
 
-			string[][] messages;
-			lock (s_messages)
-			{
-				messages = s_messages.ToArray();
-				s_messages.Clear();
-			}
 			foreach (string[] message in messages)
 			{
 				GameObject target = GameObject.Find(message[0]);
@@ -122,8 +123,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Queues a message for the named object; it is delivered at the end of a frame. Safe from
-		/// any thread.
+		/// Queues a message for the named object; it is delivered at the end of the next frame. Safe
+		/// from any thread.
 		/// </summary>
 		public static void Post(string objectName, string methodName, string value)
 		{
@@ -172,7 +173,7 @@ namespace UnityEngine
 			{
 				foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (m.Name == method && m.GetParameters().Length <= 1)
+					if (info == null && m.Name == method && m.GetParameters().Length <= 1)
 						info = m;
 				}
 			}
