@@ -119,6 +119,7 @@ namespace AndroidApp
 		public UnityActivity(string folder)
 		{
 			m_folder = Path.GetFullPath(folder);
+			Directory.CreateDirectory(m_folder);
 			m_prefs = Read<Dictionary<string, string>>("prefs.json") ?? new Dictionary<string, string>();
 			m_remote_prefs = Read<Dictionary<string, string>>("remote_prefs.json") ?? new Dictionary<string, string>();
 			m_contents = Read<List<ContentRecord>>("contents.json") ?? new List<ContentRecord>();
