@@ -324,8 +324,10 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			foreach (GameObject obj in PlayerLoop.s_objects)
 			{
+				if (obj.name != s_look_name || !obj.activeInHierarchy || obj.layer == 2)
+					continue;
 				Collider collider = obj.GetComponent<Collider>();
-				if (obj.name == s_look_name && obj.activeInHierarchy && collider != null && obj.layer != 2)
+				if (collider != null)
 				{
 					hitInfo.collider = collider;
 					hitInfo.point = s_look_point ?? obj.transform.position;
