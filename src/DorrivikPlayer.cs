@@ -53,8 +53,9 @@ public class DorrivikPlayer : MonoBehaviour {
   }
 
   /// <summary>
-  /// Must be called before any other player method, since it looks up and stores the player. A
-  /// stored volume that fails to parse leaves the current value.
+  /// Must be called before any other player method, since it looks up and stores the player;
+  /// until then GetDuration and GetCurrentPosition give 0 (a picture). A stored volume that fails
+  /// to parse leaves the current value.
   /// </summary>
   public void OpenPlayer(string mediaPath, bool force_system_player = false) {
     m_EasyPlayer = GameObject.Find("VideoSource").GetComponent<MediaPlayerCtrl>();
@@ -102,11 +103,11 @@ public class DorrivikPlayer : MonoBehaviour {
   }
 
   public int GetDuration() {
-    return m_EasyPlayer.GetDuration();
+    return m_EasyPlayer == null ? 0 : m_EasyPlayer.GetDuration();
   }
 
   public int GetCurrentPosition() {
-    return m_EasyPlayer.GetSeekPosition();
+    return m_EasyPlayer == null ? 0 : m_EasyPlayer.GetSeekPosition();
   }
 
   public void SetCurrentPosition(int value) {

@@ -315,7 +315,7 @@ public class Home : MonoBehaviour
 		TextMesh mesh = (TextMesh)obj.AddComponent(typeof(TextMesh));
 		mesh.text = the_text;
 		mesh.anchor = achor;
-		mesh.alignment = TextAlignment.Left;
+		mesh.alignment = alignment;
 		mesh.fontSize = font_size;
 		mesh.text = the_text;
 		return obj;		
@@ -1041,9 +1041,9 @@ public class Home : MonoBehaviour
 		{
 			int pos = m_player.GetCurrentPosition();
 			int duration = m_player.GetDuration();
-			// Progress is integer percent of the duration; pos * 100 / duration divides by zero
-			// when the player reports a duration of 0. At 30 000 ms into 120 000 ms this gives 25.
-			int progress = pos * 100 / duration;
+			// Progress is integer percent of the duration, 0 while the player reports a duration
+			// of 0 (a picture). At 30 000 ms into 120 000 ms this gives 25.
+			int progress = duration > 0 ? pos * 100 / duration : 0;
 			m_player_progress.SetProgress(progress);
 			m_player_text_left.GetComponent<TextMesh>().text = Tools.TimeToString(pos);
 			m_player_text_right.GetComponent<TextMesh>().text = Tools.TimeToString(duration);
@@ -2439,7 +2439,7 @@ public class Home : MonoBehaviour
 				string m_level = tokens[2];
 				
 				bool mmm_video = true;
-				PlayNormal(m_url_path, mmm_video);
+				PlayVideoOrPictureWithLevel(m_url_path, mmm_video, Convert.ToInt32(m_level));
 			}
 			else if (m_type=="2")
 			{
@@ -2499,6 +2499,7 @@ public class Home : MonoBehaviour
 			// the decoded image.
 			Texture2D texture = new Texture2D(16, 16, TextureFormat.DXT1, false);
 			www.LoadImageIntoTexture(texture);
+			www.Dispose();
 			
 			if (theObject != null)
 			{
@@ -2539,6 +2540,7 @@ public class Home : MonoBehaviour
 		
 		Texture2D texture = new Texture2D(16, 16, TextureFormat.DXT1, false);
 		www.LoadImageIntoTexture(texture);
+		www.Dispose();
 		
 		if (theObject != null)
 		{
@@ -3519,7 +3521,7 @@ public class Home : MonoBehaviour
 	
 	void OnGlobalVideoReady(GlobalVideoItemResult result)
 	{
-		if (result.data.playurl == null)
+		if (result == null || result.data == null || result.data.playurl == null)
 		{
 			if (m_view_type == VIEW_TYPE.VtMain)
 			{
@@ -3730,7 +3732,7 @@ public class Home : MonoBehaviour
 		m_last_read_bytes = 0;
 		m_last_read_time = 0;
 		
-		m_is_playnetwork = file_path.IndexOf("http://") >= 0;
+		m_is_playnetwork = file_path.IndexOf("http://") >= 0 || file_path.IndexOf("https://") >= 0;
 		
 		if (m_is_play_video)
 		{

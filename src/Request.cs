@@ -26,7 +26,7 @@ public class Request
         {
             yield return new WaitForEndOfFrame();
         }
-        VRContentResult<VRContent> result = JsonMapper.ToObject<VRContentResult<VRContent>>(w.text);
+        VRContentResult<VRContent> result = Parse<VRContentResult<VRContent>>(w);
         onReady(result);
     }
  
@@ -39,7 +39,7 @@ public class Request
         {
             yield return new WaitForEndOfFrame();
         }
-        SubContentResult<SubContent> result = JsonMapper.ToObject<SubContentResult<SubContent>>(w.text);
+        SubContentResult<SubContent> result = Parse<SubContentResult<SubContent>>(w);
         onReady(result);
     }
  
@@ -56,7 +56,7 @@ public class Request
         {
             yield return new WaitForEndOfFrame();
         }
-        BannerResult<Banner> result = JsonMapper.ToObject<BannerResult<Banner>>(w.text);
+        BannerResult<Banner> result = Parse<BannerResult<Banner>>(w);
         onReady(result);
     }
  
@@ -79,8 +79,7 @@ public class Request
         {
             yield return new WaitForEndOfFrame();
         }
-        string txt = w.text;
-        GameContentResult result = JsonMapper.ToObject<GameContentResult>(txt);
+        GameContentResult result = Parse<GameContentResult>(w);
         onReady(result);
     }
  
@@ -93,7 +92,7 @@ public class Request
         {
             yield return new WaitForEndOfFrame();
         }
-        GameItemResult result = JsonMapper.ToObject<GameItemResult>(w.text);
+        GameItemResult result = Parse<GameItemResult>(w);
         onReady(result);
     }
  
@@ -110,7 +109,7 @@ public class Request
         {
             yield return new WaitForEndOfFrame();
         }
-        GlobalVideoResult result = JsonMapper.ToObject<GlobalVideoResult>(w.text);
+        GlobalVideoResult result = Parse<GlobalVideoResult>(w);
         onReady(result);
     }
  
@@ -125,8 +124,27 @@ public class Request
         {
             yield return new WaitForEndOfFrame();
         }
-        GlobalVideoItemResult result = JsonMapper.ToObject<GlobalVideoItemResult>(w.text);
+        GlobalVideoItemResult result = Parse<GlobalVideoItemResult>(w);
         onReady(result);
+    }
+
+    /// <summary>
+    /// A failed download or a body that is not JSON gives null, which every callback takes as a
+    /// failed request. The WWW is disposed once read.
+    /// </summary>
+    static T Parse<T>(WWW w) where T : class
+    {
+        T result = null;
+        try
+        {
+            if (string.IsNullOrEmpty(w.error))
+                result = JsonMapper.ToObject<T>(w.text);
+        }
+        catch (JsonException)
+        {
+        }
+        w.Dispose();
+        return result;
     }
 }
  

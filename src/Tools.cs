@@ -32,6 +32,7 @@ public class Tools {
 	{
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); 
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"); 
+		jc.Dispose();
 		return jo;
 	}
  
@@ -177,12 +178,15 @@ public class Tools {
 		AndroidJavaObject packageManager = jo.Call<AndroidJavaObject>("getPackageManager"); 
 		AndroidJavaObject launchIntent = null; 
 		launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName); 
-		jo.Call("startActivity", launchIntent); 
+		// A package without a launch activity has no intent, so nothing is started.
+		if (launchIntent != null)
+			jo.Call("startActivity", launchIntent); 
 		
 		jc.Dispose(); 
 		jo.Dispose(); 
 		packageManager.Dispose(); 
-		launchIntent.Dispose();
+		if (launchIntent != null)
+			launchIntent.Dispose();
 	} 
 	
 	/// <summary>

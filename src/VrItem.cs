@@ -199,8 +199,8 @@ public class VrItem
 		{
 			m_plane.GetComponent<Renderer>().material.mainTexture = m_texture;
 
-			// Full opacity is only set when the plane already exists. create_objects always starts
-			// the plane at 0.66.
+			// Full opacity is only set when the plane already exists. create_objects starts the
+			// plane at 0.66, or at full opacity once the texture is loaded.
 			m_plane_alpha = 1.0f;
 		}
 		update_state();
@@ -313,16 +313,21 @@ public class VrItem
 	{
 		if (m_plane != null)
 		{
+			UnityEngine.Object.Destroy(m_plane.GetComponent<Renderer>().material);
 			UnityEngine.Object.Destroy(m_plane);
 			m_text.Destroy();
 			m_progress.Destroy();
 			if (m_video_flag != null)
 			{
+				UnityEngine.Object.Destroy(m_video_flag.GetComponent<Renderer>().material);
 				UnityEngine.Object.Destroy(m_video_flag);
 			}
  
 			// Clearing m_plane lets update_state recreate the objects when the tile fades back in.
 			m_plane = null;
+			// The selection is cleared with its 0.7 raise.
+			if (m_selected)
+				m_local_position.y -= 0.7f;
 			m_selected = false;
 		}
 	}
@@ -351,6 +356,7 @@ public class VrItem
 		if (m_texture != null)
 		{
 			m_plane.GetComponent<Renderer>().material.mainTexture = m_texture;
+			m_plane_alpha = 1.0f;
 		}
 		Vector3 text_position = new Vector3(m_plane.transform.localPosition.x, 
 			m_plane.transform.localPosition.y, 
@@ -430,6 +436,8 @@ public class VrItem
 			if (m_plane == null)
 			{
 				create_objects();
+				// Objects created while the tile is inactive start inactive too.
+				set_active(m_active);
 			}
 			if (m_plane != null)
 			{

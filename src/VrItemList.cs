@@ -167,7 +167,7 @@ public class VrItemList : MonoBehaviour {
   public void getLocalResReturn(string key) {
     AndroidFun af = new AndroidFun();
     VrAlbum[] album_array = af.getSavedLocalRes(key);
-    if (af == null) {
+    if (album_array == null) {
       return;
     }
 
@@ -788,6 +788,7 @@ public class VrItemList : MonoBehaviour {
         www.LoadImageIntoTexture(texture);
         item.set_texture(texture);
       }
+      www.Dispose();
     }
   }
 

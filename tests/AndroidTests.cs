@@ -94,7 +94,9 @@ public class AndroidTests
 	[InlineData("2;v200", "PlaneLeft", "ocean.mp4")]
 	[InlineData("3;mi9002", "SpherePanoramaLeft", "mi9002-play.mp4")]
 	[InlineData("3;p6002", "SpherePanorama", "p6002-play.png")]
-	[InlineData("1;http://content-new.example/files/mi9101-play.mp4;2", "PlaneNormal", "mi9101-play.mp4")]
+	[InlineData("3;mi9999", "MessageFront", "已失效")]
+	[InlineData("1;http://content-new.example/files/mi9101-play.mp4;2", "SpherePanorama", "mi9101-play.mp4")]
+	[InlineData("1;https://content-new.example/files/mi9101-play.mp4;0", "PlaneBuffering", "正在缓冲")]
 	public void APlayRequestLeftByTheAndroidSideIsCarriedOutOnStart(string request, string shown, string expected)
 	{
 		string folder = App.Sample();
@@ -152,6 +154,13 @@ public class AndroidTests
 		app.Run("look PlaneAlbum", "tap", "look Garden (30)", "tap");
 		string first = Path.Combine(app.Folder, "media", "Garden", "flower01.png");
 		float z = App.Item(first).get_z();
+		// A selected picture dragged out of view and back comes back unselected and lowered.
+		float y = App.Item(first).get_y();
+		app.Run("look " + first, "tap", "look", "drag 0 3");
+		Assert.Null(App.Item(first).get_plane_object());
+		app.Run("drag 0 -3");
+		Assert.False(App.Item(first).get_selected());
+		Assert.Equal(y, App.Item(first).get_y(), 2);
 		app.Run("look AlbumMoveDown", "wait 4");
 		Assert.Equal(z - 1.0f, App.Item(first).get_z(), 2);
 		app.Run("look AlbumMoveUp");

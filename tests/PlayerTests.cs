@@ -110,6 +110,15 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void ThePlayerBarOverAPictureTimesItAtZero()
+	{
+		App app = new App(App.Sample());
+		app.Run("look PlaneLocal", "tap", "look p300", "tap", "tap", "tap", "tap", "tap", "tap", "look PlayBarButton", "tap", "wait 5");
+		Assert.NotNull(App.Find("PlayerBar"));
+		Assert.Equal("0:00:00", Array.Find(PlayerLoop.objects, o => o.name == "PlayerTextRight").GetComponent<TextMesh>().text);
+	}
+
+	[Fact]
 	public void TheClockPadsTheMinutes()
 	{
 		App app = new App();

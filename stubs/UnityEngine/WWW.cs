@@ -77,6 +77,14 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// Drops the bytes received.
+		/// </summary>
+		public void Dispose()
+		{
+			m_bytes = new byte[0];
+		}
+
 		void SetSize(Texture2D tex, int width, int height)
 		{
 			tex.width = width;
