@@ -5,7 +5,8 @@ using LitJson;
  
 /// <summary>
 /// Wraps the content-server calls as coroutines. Each one must be run with StartCoroutine. It polls
-/// a WWW once per frame, maps the body with LitJson and passes the result to the callback.
+/// a WWW once per frame, maps the body with LitJson and passes the result to the callback (null
+/// when the download fails or the body is not JSON).
 /// </summary>
 public class Request
 {
