@@ -45,14 +45,14 @@ public class GuiProgress
 	}
 	
 	/// <summary>
-	/// virtual_progress shows the bar; false hides it.
+	/// The bar shows only while visible is true.
 	/// </summary>
-	public void SetProgress(int percent, bool virtual_progress)
+	public void SetProgress(int percent, bool visible)
 	{
 		float p = System.Math.Max(0, System.Math.Min(percent, 100)) / 100.0f;
 		m_fore.transform.localScale = new Vector3(p, 1.0f, 1.0f);
 		m_fore.transform.localPosition = new Vector3(5.0f * (1.0f - p), 0.01f, 0.0f);
-		m_visible = virtual_progress;
+		m_visible = visible;
 		UpdateColors();
 	}
 	

@@ -301,7 +301,7 @@ public class Home : MonoBehaviour
 	private GameObject CreateText(
 		GameObject parent, 
 		string name, 
-		TextAnchor achor = TextAnchor.LowerCenter, 
+		TextAnchor anchor = TextAnchor.LowerCenter, 
 		TextAlignment alignment = TextAlignment.Left, 
 		int font_size = 20, 
 		string the_text = "")
@@ -314,7 +314,7 @@ public class Home : MonoBehaviour
 			obj.transform.parent = null;
 		TextMesh mesh = (TextMesh)obj.AddComponent(typeof(TextMesh));
 		mesh.text = the_text;
-		mesh.anchor = achor;
+		mesh.anchor = anchor;
 		mesh.alignment = alignment;
 		mesh.fontSize = font_size;
 		mesh.text = the_text;
@@ -327,10 +327,10 @@ public class Home : MonoBehaviour
 		float tiling_x,
 		float tiling_y,
 		float offset_x,
-		float _offset_y)
+		float offset_y)
 	{
 		Vector2 tiling = new Vector2(tiling_x, tiling_y);
-		Vector2 offset = new Vector2(offset_x, _offset_y);
+		Vector2 offset = new Vector2(offset_x, offset_y);
 		Renderer renderer = obj.GetComponent<Renderer>();
 		Shader shader = Shader.Find(shader_name);
 		renderer.material = new Material(shader);
@@ -425,18 +425,18 @@ public class Home : MonoBehaviour
 		m_buffering_text = m_buffering.GetComponent<TextMesh>();
 
 		// Tips.
-		GameObject m_group_messagebox = new GameObject("MessageBox");
-		m_group_messagebox.transform.parent = m_group_info.transform;
-		SetPos(m_group_messagebox, 0.0f, 0.0f, 0.0f);
-		SetRotate(m_group_messagebox, 0.0f, 0.0f, 0.0f);
-		SetSize(m_group_messagebox, 1.0f, 1.0f, 1.0f);
+		GameObject group_messagebox = new GameObject("MessageBox");
+		group_messagebox.transform.parent = m_group_info.transform;
+		SetPos(group_messagebox, 0.0f, 0.0f, 0.0f);
+		SetRotate(group_messagebox, 0.0f, 0.0f, 0.0f);
+		SetSize(group_messagebox, 1.0f, 1.0f, 1.0f);
 		
-		m_message_back = CreateObject(m_group_messagebox, PrimitiveType.Plane, "MessageBack", "MessageBox", true);
+		m_message_back = CreateObject(group_messagebox, PrimitiveType.Plane, "MessageBack", "MessageBox", true);
 		SetPos(m_message_back, 0.0f, 0.0f, 0.0f);
 		SetRotate(m_message_back, 90.0f, -180.0f, 0.0f);
 		SetSize(m_message_back, 0.12f, 1.0f, 0.035f);// And set the scale with the message.
 		
-		m_message_front = CreateText(m_group_messagebox, "MessageFront", TextAnchor.MiddleCenter, TextAlignment.Left, 20, string.Empty);
+		m_message_front = CreateText(group_messagebox, "MessageFront", TextAnchor.MiddleCenter, TextAlignment.Left, 20, string.Empty);
 		m_message_text = m_message_front.GetComponent<TextMesh>();
 		SetPos(m_message_front, 0.0f, 0.0f, -0.06f);
 		SetRotate(m_message_front, 0.0f, 0.0f, 0.0f);
@@ -799,14 +799,14 @@ public class Home : MonoBehaviour
 		m_plane_top.layer = leftLayer;
 		m_plane_bottom.layer = rightLayer;
 		
-		GameObject m_group_subtitle = new GameObject("Subtitle");
-		m_group_subtitle.transform.parent = m_group_movie.transform;
-		SetPos(m_group_subtitle, 0, 0, 0);
-		SetRotate(m_group_subtitle, 0, 0, 0);
-		SetSize(m_group_subtitle, 1, 1, 1);
+		GameObject group_subtitle = new GameObject("Subtitle");
+		group_subtitle.transform.parent = m_group_movie.transform;
+		SetPos(group_subtitle, 0, 0, 0);
+		SetRotate(group_subtitle, 0, 0, 0);
+		SetSize(group_subtitle, 1, 1, 1);
 		
 		GameObject subtitle_front = CreateText(
-			m_group_subtitle , 
+			group_subtitle , 
 			"PlaneSubtitleFront", 
 			TextAnchor.LowerCenter, 
 			TextAlignment.Left, 
@@ -819,7 +819,7 @@ public class Home : MonoBehaviour
 		SetColor(subtitle_front, 1.0f, 1.0f, 1.0f, 1.0f);
 		
 		GameObject subtitle_back = CreateText(
-			m_group_subtitle, 
+			group_subtitle, 
 			"PlaneSubtitleBack", 
 			TextAnchor.LowerCenter, 
 			TextAlignment.Left, 
@@ -1022,10 +1022,10 @@ public class Home : MonoBehaviour
 	
 		// Gaze ray from the centre eye, 1000 units along its forward direction; the first collider
 		// hit is the gaze target.
-		Transform traget = m_center_eye.transform;
-		Vector3 start = traget.position;
+		Transform target = m_center_eye.transform;
+		Vector3 start = target.position;
 		Vector3 forward = Vector3.forward;
-		forward = traget.rotation * forward;
+		forward = target.rotation * forward;
 		forward *= 1000;
 		Vector3 end = start + forward;
 		
@@ -1084,10 +1084,10 @@ public class Home : MonoBehaviour
 			return;
 		}
 		
-		Transform traget = m_center_eye.transform;
-		Vector3 start = traget.position;
+		Transform target = m_center_eye.transform;
+		Vector3 start = target.position;
 		Vector3 forward = Vector3.forward;
-		forward = traget.rotation * forward;
+		forward = target.rotation * forward;
 		forward *= 1000;
 		Vector3 end = start + forward;
 		
@@ -1122,7 +1122,7 @@ public class Home : MonoBehaviour
 				// The head is set to the inverse of the current gaze rotation, so the direction
 				// being looked at becomes forward.
 				m_head.transform.rotation = m_head_rotation;
-				m_head.transform.rotation = Quaternion.Inverse(traget.rotation);
+				m_head.transform.rotation = Quaternion.Inverse(target.rotation);
 			}
 		}
 		else if (success)
@@ -2432,25 +2432,25 @@ public class Home : MonoBehaviour
 			af.setSPValueRemote(play_str, string.Empty);
 			Statistics.Send("3D_Play", play_value);
 			string[] tokens = play_value.Split(new char[]{';'});
-			string m_type = tokens[0];
-			if (m_type == "1")
+			string play_type = tokens[0];
+			if (play_type == "1")
 			{
-				string m_url_path = tokens[1];
-				string m_level = tokens[2];
+				string url_path = tokens[1];
+				string level = tokens[2];
 				
-				bool mmm_video = true;
-				PlayVideoOrPictureWithLevel(m_url_path, mmm_video, Convert.ToInt32(m_level));
+				bool is_video = true;
+				PlayVideoOrPictureWithLevel(url_path, is_video, Convert.ToInt32(level));
 			}
-			else if (m_type=="2")
+			else if (play_type=="2")
 			{
-				string m_content_id = tokens[1];
-				VrContent m_content = af.getVrContent(m_content_id);
-				if (m_content != null)
+				string content_id = tokens[1];
+				VrContent content = af.getVrContent(content_id);
+				if (content != null)
 				{
-					UseContent(USE_FROM.UfPlay,m_content.contentId,m_content.type,m_content.subtype,m_content.title,m_content.posterImageUrl,m_content.author,0);
+					UseContent(USE_FROM.UfPlay,content.contentId,content.type,content.subtype,content.title,content.posterImageUrl,content.author,0);
 				}
 			}
-	        else if (m_type=="3")
+	        else if (play_type=="3")
 	        {
 	        	ShowMainPlanes(false);
 	        	string video_id = tokens[1];
@@ -4237,8 +4237,8 @@ public class Home : MonoBehaviour
 	// Video or picture size with 1920 * 1080.
 	private void AdjustPlaneSize(int width, int height)
 	{
-        float minWidth = 1920f;
-		float minHeight = 1080f;
+        float maxWidth = 1920f;
+		float maxHeight = 1080f;
 
         float minLength= 800f;
 		float w = (float)width;
@@ -4254,15 +4254,15 @@ public class Home : MonoBehaviour
 				h = minLength;
 				w = h * aspect;
 			}
-			else if (h > minHeight)
+			else if (h > maxHeight)
 			{
-				h = minHeight;
+				h = maxHeight;
 				w = h * aspect;
 			}
 			
-			if (w > minWidth)
+			if (w > maxWidth)
 			{
-				w = minWidth;
+				w = maxWidth;
 				h = w / aspect;
 			}
 		}
@@ -4277,15 +4277,15 @@ public class Home : MonoBehaviour
 					w = minLength;
 					h = w / aspect;
 				}
-				else if (w > minWidth)
+				else if (w > maxWidth)
 				{
-					w = minWidth;
+					w = maxWidth;
 					h = w / aspect;
 				}
 				
-				if (h > minHeight)
+				if (h > maxHeight)
 				{
-					h = minHeight;
+					h = maxHeight;
 					w = h * aspect;
 				}
 			}

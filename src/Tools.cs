@@ -169,15 +169,12 @@ public class Tools {
 	/// Starts the package's launch activity from the current Unity activity, then releases the Java
 	/// references.
 	/// </summary>
-	public static void OpenUnityApp(string strPacketName) 
+	public static void OpenUnityApp(string packageName) 
 	{ 
-		string packageName = strPacketName; 
-		
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); 
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"); 
 		AndroidJavaObject packageManager = jo.Call<AndroidJavaObject>("getPackageManager"); 
-		AndroidJavaObject launchIntent = null; 
-		launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName); 
+		AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName); 
 		// A package without a launch activity has no intent, so nothing is started.
 		if (launchIntent != null)
 			jo.Call("startActivity", launchIntent); 

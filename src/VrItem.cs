@@ -271,12 +271,12 @@ public class VrItem
 		update_state();
 	}
  
-	public void set_progress(int percent, bool virtual_progress)
+	public void set_progress(int percent, bool visible)
 	{
 		m_percent = percent;
 		if (m_progress != null)
 		{
-			m_progress.SetProgress(percent, virtual_progress);
+			m_progress.SetProgress(percent, visible);
 		}
 	}
 	public void set_text(string text)

@@ -145,10 +145,10 @@ public class VrItemList : MonoBehaviour {
           content.imageFilePath,
           content.title,
           content.author,
-          content.packageName, // pkg_name
-          0, // play_count
+          content.packageName, // packagename
+          0, // price
           null, // album
-          0, // f_type
+          0, // album_type
           null); // share
 
       m_items[i].set_alpha(m_alpha);
@@ -185,16 +185,16 @@ public class VrItemList : MonoBehaviour {
           m_item_width,
           m_item_height,
           title, // id
+          string.Empty, // type
           string.Empty, // subtype
           string.Empty, // poster
-          string.Empty, // poster_file
-          album_array[i].imagePath, //image_path
+          album_array[i].imagePath, // poster_file
           title, // title
           string.Empty, // author
-          string.Empty, // pkg_name
-          0, // play_count
+          string.Empty, // packagename
+          0, // price
           album_array[i], // album
-          0, // f_type
+          0, // album_type
           null); // share
     }
     // Visibility is refreshed in the next Update so newly created tiles appear together.
@@ -232,16 +232,16 @@ public class VrItemList : MonoBehaviour {
           m_item_width,
           m_item_height,
           album_thumbnail.items[i].fileName,
+          string.Empty, // type
           string.Empty, // subtype
           string.Empty, // poster
-          string.Empty, // poster_file
           image_path,
           album_thumbnail.items[i].title,
           string.Empty, // author
-          string.Empty, // pkg_name
-          0, // play_count
+          string.Empty, // packagename
+          0, // price
           null, // album
-          album_thumbnail.items[i].type, // f_type
+          album_thumbnail.items[i].type, // album_type
           null); // share
     }
   }
@@ -290,16 +290,16 @@ public class VrItemList : MonoBehaviour {
           m_item_width,
           m_item_height,
           title,
+          string.Empty, // type
           string.Empty, // subtype
           string.Empty, // poster
           string.Empty, // poster_file
-          string.Empty, // image_file
           title,
           string.Empty, // author
-          string.Empty, // packageName
-          0, // play_count
+          string.Empty, // packagename
+          0, // price
           null, // album
-          0, // f_type
+          0, // album_type
           shareList[i]);
 
       if (shareList[i].isDir) {
@@ -661,10 +661,10 @@ public class VrItemList : MonoBehaviour {
             string.Empty,
             content.title,
             content.author,
-            string.Empty, // pkg_name
-            content.pay, // play_count
+            string.Empty, // packagename
+            content.pay, // price
             null, // album
-            0, // f_type
+            0, // album_type
             null); // share
 
         m_items[i].set_alpha(m_alpha);
@@ -699,10 +699,10 @@ public class VrItemList : MonoBehaviour {
             string.Empty,
             content.title,
             string.Empty, // author
-            string.Empty, // pkg_name
-            content.pay, // play_count
+            string.Empty, // packagename
+            content.pay, // price
             null, // album
-            0, // f_type
+            0, // album_type
             null); // share
 
         m_items[i].set_alpha(m_alpha);
@@ -737,10 +737,10 @@ public class VrItemList : MonoBehaviour {
             string.Empty,
             content.title,
             string.Empty, // author
-            string.Empty, // pkg_name
-            content.pay, // play_count
+            string.Empty, // packagename
+            content.pay, // price
             null, // album
-            0, // f_type
+            0, // album_type
             null); // share
 
         m_items[i].set_alpha(m_alpha);
