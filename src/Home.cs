@@ -1095,7 +1095,7 @@ public class Home : MonoBehaviour
 		RaycastHit hit;
 		bool success = Physics.Linecast(start, end, out hit);
 		if (success)
-			tap_name = tap_name = hit.collider.name;
+			tap_name = hit.collider.name;
 		
 		// 已经进入3D选项设置，
 		if (m_camera_setting)
@@ -2038,9 +2038,9 @@ public class Home : MonoBehaviour
 	void AnimationSelector()
 	{
 		Color color = m_selector.GetComponent<Renderer>().material.color;
-		float counter = m_flash_counter / (float)7;
+		float counter = m_flash_counter / 7.0f;
 		// Selector alpha pulses as sin(counter/7)/3 + 0.66, between about 0.33 and 0.99.
-		color.a = Convert.ToSingle((Math.Sin(counter) / 3 + 0.66f));
+		color.a = Convert.ToSingle(Math.Sin(counter) / 3 + 0.66f);
 		
 		m_selector.GetComponent<Renderer>().material.color = color;
 		
@@ -3364,7 +3364,6 @@ public class Home : MonoBehaviour
 			SetTexture(m_next_button, "next");
 		}
 		
-		string type = item.get_type();
 		if (m_view_type == VIEW_TYPE.VtAlbumItem)
 		{
 			string album_item_id = item.get_id();
@@ -4241,8 +4240,8 @@ public class Home : MonoBehaviour
 		float maxHeight = 1080f;
 
         float minLength= 800f;
-		float w = (float)width;
-		float h = (float)height;
+		float w = width;
+		float h = height;
 		float aspect = w / h;
 		
 		// Landscape media: height is clamped to 800..1080, then width capped at 1920, keeping the

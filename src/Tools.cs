@@ -57,14 +57,12 @@ public class Tools {
 	{
 		DateTime time = DateTime.Now;
 		// The minutes are padded to two digits, so 9:05 comes out as "9:05".
-		string s = string.Format("{0}:{1:00}", time.Hour, time.Minute);
-		return s;
+		return string.Format("{0}:{1:00}", time.Hour, time.Minute);
 	}
 	
 	public static Home GetHomeScript()
 	{
-		Home home = GameObject.Find("CardboardHead").GetComponent("Home") as Home;
-		return home;
+		return GameObject.Find("CardboardHead").GetComponent("Home") as Home;
 	}
 	
 	/// <summary>
@@ -192,12 +190,10 @@ public class Tools {
 	public static string TimeToString(int ms)
 	{
 		int _runningTime = ms / 1000;
-		var _runninghundredrUnit = (int)ms % 1000;
-		var _runninghour = (int)_runningTime / 3600;
+		int _runninghour = _runningTime / 3600;
 		_runningTime %= 3600;
-		var _runningminute = (int)_runningTime / 60;
+		int _runningminute = _runningTime / 60;
 		_runningTime %= 60;
-		string _Time = _runninghour.ToString("0:") + _runningminute.ToString("00:") + _runningTime.ToString("00");
-		return _Time;
+		return _runninghour.ToString("0:") + _runningminute.ToString("00:") + _runningTime.ToString("00");
 	}
 }

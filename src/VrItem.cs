@@ -95,16 +95,12 @@ public class VrItem
  
 	public VrItem GetPrevItem()
 	{
-		int index = m_index - 1;
-		VrItem item = m_list.get_item(index);
-		return item;
+		return m_list.get_item(m_index - 1);
 	}
  
 	public VrItem GetNextItem()
 	{
-		int index = m_index + 1;
-		VrItem item = m_list.get_item(index);
-		return item;
+		return m_list.get_item(m_index + 1);
 	}
  
 	public GameObject get_plane_object()

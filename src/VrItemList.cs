@@ -635,8 +635,7 @@ public class VrItemList : MonoBehaviour {
           + m_space_top + m_item_height/2;
     }
 
-    Vector3 v = new Vector3(x, y, z);
-    return v;
+    return new Vector3(x, y, z);
   }
 
   private void on_net_content_ready(VRContentResult<VRContent> result) {
