@@ -2618,9 +2618,8 @@ public class Home : MonoBehaviour
 	void PreBanner()
 	{
 		--m_current_banner;
-		// Wraps to the last banner; 2 equals BANNER_ITEM_COUNT - 1 for the current count of 3.
 		if (m_current_banner < 0)
-			m_current_banner = 2;
+			m_current_banner = BANNER_ITEM_COUNT - 1;
 		
 		SetBannersVisible();
 	}
@@ -2684,7 +2683,7 @@ public class Home : MonoBehaviour
 		try
 		{
 			af = new AndroidFun();
-			main_contents = af.getAllVrContent(4);
+			main_contents = af.getAllVrContent(MAIN_ITEM_COUNT);
 		}
 		catch(Exception)
 		{

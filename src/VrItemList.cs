@@ -462,7 +462,7 @@ public class VrItemList : MonoBehaviour {
     gameObject.transform.localPosition += new Vector3(0, offset_y, offset_z);
 
     // Fade is tied to height: y = 0 gives alpha 1, y = -1 gives 0.5, and y <= -2 gives 0.
-    m_alpha = 1.0f + gameObject.transform.localPosition.y/2;
+    m_alpha = 1.0f + gameObject.transform.localPosition.y/Tools.LIST_ALPHA_RANGE;
     if (m_alpha < 0) {
       m_alpha = 0;
     }
