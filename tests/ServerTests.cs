@@ -102,6 +102,8 @@ public class ServerTests
 		App app = Store(App.Sample());
 		app.Run("look gi8001", "tap", "tap");
 		Assert.Equal("DOWNLOADING", new AndroidFun().getVrContent("gi8001").downloadState);
+		// A statistic is sent without waiting for its answer, so it reaches the log a little later.
+		app.WaitFor(() => File.Exists(App.StatsLog) && File.ReadAllText(App.StatsLog).Contains("u3=3D_AllDownload u4=gi8001"));
 		Assert.Contains("u3=3D_AllDownload u4=gi8001", File.ReadAllText(App.StatsLog));
 		app.Run("wait 30");
 		VrContent moon = new AndroidFun().getVrContent("gi8002");
